@@ -145,6 +145,10 @@ public static class Scene
 		g.gr_lava = Make("gr_lava", null);
 		foreach (string lava in new[] { "lava1", "lava2", "lava1_add", "lava2_add" })
 			Art(lava, g.gr_lava);
+		// The ground that falling bodies land on; gr_lava keeps it under the player.
+		GameObject ground = Make("ground", g.gr_lava, 0, -0.5f, 0);
+		ground.transform.localScale = new Vector3(60, 1, 40);
+		ground.AddComponent<Collider>();
 		g.gr_number = Text("gr_number", null, -25, 0);
 		g.start_guide = Art("start_guide", null);
 		g.hearts_trail = PS("hearts_trail", null);

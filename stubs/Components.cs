@@ -80,7 +80,10 @@ namespace UnityEngine
 		}
 	}
 
-	/// <summary>Falls under gravity and moves by its velocities when not kinematic; no collisions.</summary>
+	/// <summary>
+	/// Falls under gravity and moves and turns by its velocities when not kinematic. Its only
+	/// contact is landing on the top of a solid collider that has no body, where it slides to rest.
+	/// </summary>
 	public class Rigidbody : Component
 	{
 		public bool isKinematic { get; set; }
@@ -89,11 +92,24 @@ namespace UnityEngine
 
 		internal void Step(float dt)
 		{
+			Vector3 from = transform.position;
 			velocity += new Vector3(0, -9.81f, 0) * dt;
-			transform.position += velocity * dt;
+			Vector3 to = from + velocity * dt;
 			float w = angularVelocity.magnitude;
 			if (w > 0)
 				transform.rotation = Quaternion.Mul(Quaternion.AngleAxis(w * dt * 180 / (float)Math.PI, angularVelocity), transform.rotation);
+			foreach (Collider c in Engine.Colliders())
+			{
+				if (c.isTrigger || c.GetComponent<Rigidbody>() != null) continue;
+				c.Bounds(out Vector3 min, out Vector3 max);
+				if (to.x < min.x || to.x > max.x || to.z < min.z || to.z > max.z || to.y > max.y || from.y < max.y - 0.01f) continue;
+				to.y = max.y;
+				var slide = new Vector3(velocity.x, 0, velocity.z);
+				float speed = slide.magnitude;
+				velocity = slide * (speed > 0 ? Math.Max(0, speed - 6 * dt) / speed : 0);
+				angularVelocity = angularVelocity * Math.Max(0, 1 - 3 * dt);
+			}
+			transform.position = to;
 		}
 	}
 

@@ -55,4 +55,70 @@ public class JobTests
 		Assert.Equal(0, r.G.turn_timer);
 		Assert.False(r.G.sign_alarm.active);
 	}
+
+	[Fact]
+	public void Skeletons_ridden_through_fall_and_five_quick_kills_give_a_combo()
+	{
+		using var r = new Ride();
+		r.Go();
+		for (int i = 1; i <= 5; i++) r.Put(r.G.skelet, r.Ahead(0.1f * i) + new Vector3(0, 0.55f, 0));
+		var o = r.Do("wait 0.7");
+		Assert.Equal(5, o.Count(l => l == "sound hit_skelet"));
+		Assert.Contains("sound combo", o);
+		Assert.Equal(10, r.G.stat_cur_score);
+		Assert.Contains("text score: 10", o);
+	}
+
+	[Fact]
+	public void Hearts_are_picked_up_to_the_lives_bought_and_one_revives_the_crashed_bike()
+	{
+		using var r = new Ride();
+		r.Go();
+		r.Put(r.G.player_heart_src, r.Ahead(0.2f) + new Vector3(0, 0.75f, 0));
+		r.Put(r.G.player_heart_src, r.Ahead(0.6f) + new Vector3(0, 0.75f, 0));
+		Assert.Contains("sound s_take_heart", r.Do("wait 1"));
+		Assert.Single(r.G.player_hearts);
+		Assert.InRange((r.G.player_hearts[0].transform.position - r.G.player.transform.position).magnitude, 0, 3);
+		r.Moto.kill(new Vector3(0, 0, 0));
+		r.Do("wait 1.1");
+		int x = (int)r.G.player.transform.position.x;
+		GameObject near = r.Put(r.G.universal_decor[2], new Vector3(x + 2, 0, r.G.find_z_path(x)));
+		Assert.Contains("sound s_use_heart", r.Do("tap"));
+		Assert.True(r.Moto.rides);
+		Assert.Empty(r.G.player_hearts);
+		Assert.False(near);
+	}
+
+	[Fact]
+	public void The_boss_bombs_the_rider_whose_thrown_bombs_knock_it_down_and_passing_it_scores()
+	{
+		using var r = new Ride();
+		r.G.god_on = true;
+		r.Do("tap");
+		for (int i = 0; !r.G.boss && i < 1000; i++) r.Do("wait 0.05");
+		Assert.Equal(2, r.G.stat_cur_zones);
+		motobike boss = r.G.boss.GetComponent<motobike>();
+		GameObject flag = r.G.boss.transform.Find("flag").gameObject;
+		for (int i = 0; boss.rides && i < 6000; i++)
+		{
+			if (r.Moto.bomb)
+			{
+				if (Ride.Get<float>(r.G, "player_take_bomb") >= 1) r.Throw();
+				else r.Do("wait " + Host.Step);
+				continue;
+			}
+			var loose = GameObject.FindGameObjectsWithTag("bomb").FirstOrDefault(b => !b.GetComponent<bomb>().hit_npc && b.transform.parent);
+			if (loose) r.SteerTo(loose.transform.position.z);
+			else r.Do("wait " + Host.Step);
+		}
+		Assert.Contains("sound drop_bomb", r.Heard);
+		Assert.Contains("sound take_bomb", r.Heard);
+		Assert.False(boss.rides);
+		Assert.NotEqual(r.G.boss.transform, flag.transform.parent);
+		int score = r.G.stat_cur_score;
+		for (int i = 0; r.G.boss && i < 600; i++) r.Do("wait " + Host.Step);
+		Assert.False(r.G.boss);
+		Assert.Equal(1, r.G.stat_cur_boss);
+		Assert.True(r.G.stat_cur_score >= score + 20);
+	}
 }

@@ -32,7 +32,15 @@ public sealed class Ride : IDisposable
 		Do("wait 0.02");
 	}
 
-	public List<string> Do(params string[] commands) => commands.SelectMany(c => Host.Run(c)).ToList();
+	/// <summary>All that the ride printed.</summary>
+	public readonly List<string> Heard = new List<string>();
+
+	public List<string> Do(params string[] commands)
+	{
+		List<string> lines = commands.SelectMany(c => Host.Run(c)).ToList();
+		Heard.AddRange(lines);
+		return lines;
+	}
 
 	/// <summary>A field the scripts keep private.</summary>
 	public static T Get<T>(object o, string field) =>
@@ -46,12 +54,52 @@ public sealed class Ride : IDisposable
 	public GameObject Find(string name) => Engine.Scene().FirstOrDefault(g => g.name == name);
 
 	/// <summary>Places a clone of a prefab on the ground plane under the bike, as the game spawns decor.</summary>
-	public GameObject Put(GameObject prefab, float dx, float dz)
+	public GameObject Put(GameObject prefab, Vector3 at)
 	{
-		Vector3 p = G.player.transform.position;
-		var go = UnityEngine.Object.Instantiate(prefab, new Vector3(p.x + dx, 0, p.z + dz), Quaternion.Euler(-90, 45, 0)) as GameObject;
+		var go = UnityEngine.Object.Instantiate(prefab, at, Quaternion.Euler(-90, 45, 0)) as GameObject;
 		go.transform.parent = G.gr_planes[0].transform;
 		return go;
+	}
+
+	/// <summary>Starts the ride with the lava borders at their widest, and lets the bike reach its speed.</summary>
+	public void Go()
+	{
+		Do("tap");
+		G.Set_lava_border = 8.5f;
+		G.lava_border = 8.5f;
+		Do("wait 1.2");
+	}
+
+	/// <summary>Where the riding bike will be after the given time at its normal speed.</summary>
+	public Vector3 Ahead(float seconds) => G.player.transform.position
+		+ new Vector3(0.9f, 0, -(Moto.move_angle - 90) * 0.02f) * (Moto.NORMALspeed * seconds);
+
+	/// <summary>One frame: a tap when the bike must turn to reach the given z, else a wait.</summary>
+	public void SteerTo(float z)
+	{
+		float bz = G.player.transform.position.z;
+		bool tap = (z > bz + 0.3f && Moto.move_to_angle > 90) || (z < bz - 0.3f && Moto.move_to_angle < 90);
+		Do(tap ? "tap" : "wait " + Host.Step);
+	}
+
+	/// <summary>Waits for the swinging arrow to point where the boss will be, then throws the bomb.</summary>
+	public void Throw()
+	{
+		for (int k = 0; k < 300; k++)
+		{
+			Vector3 p = G.player.transform.position, b = G.boss.transform.position;
+			motobike boss = G.boss.GetComponent<motobike>();
+			float flight = (b.x - p.x) / (17 - 0.9f * boss.speed);
+			float z = b.z - (boss.move_angle - 90) * 0.02f * boss.speed * flight;
+			float need = -Mathf.Atan2(z - p.z, b.x - p.x) * 57.29578f;
+			float yaw = G.bomb_arrow.transform.eulerAngles.y;
+			if (Mathf.Abs(need - (yaw > 180 ? yaw - 360 : yaw)) < 3)
+			{
+				Do("tap");
+				return;
+			}
+			Do("wait " + Host.Step);
+		}
 	}
 
 	public void Dispose() => Directory.Delete(Data, true);
