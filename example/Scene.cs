@@ -195,6 +195,7 @@ public static class Scene
 		g.btns.btn_story = Button("btn_story", g.menu3, 3.5f, 3.5f);
 		g.btns.btn_reset_score = Button("btn_reset_score", g.menu3, -3.5f, 3.5f);
 		g.btns.btn_play_checkpoint = Text("btn_play_checkpoint", g.menu3, 0, -3);
+		g.btns.btn_play_checkpoint.AddComponent<font_alpha>();
 		g.stat_go_max_score2 = Text("stat_go_max_score2", g.menu3, 0, 2);
 		Text("help", g.menu3, 20, 0, "HELP");
 

@@ -96,6 +96,7 @@ public class MenuTests
 		r.Do("wait 0.7");
 		Assert.True(r.G.life4late_GO.active);
 		r.Do("wait 0.6");
+		Assert.InRange(r.G.life4late_GO.transform.GetChild(1).localScale.x, 0.99f, 1);
 		Assert.Contains("sound s_use_heart", r.Do("tap life4late_yes"));
 		Assert.True(r.Moto.rides);
 		Assert.Equal(1, r.G.life4late_ad);

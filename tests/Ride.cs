@@ -102,5 +102,12 @@ public sealed class Ride : IDisposable
 		}
 	}
 
+	/// <summary>The way a transform looks: its forward axis in the world.</summary>
+	public static Vector3 Forward(Transform t)
+	{
+		Vector3 e = t.eulerAngles * Mathf.Deg2Rad;
+		return new Vector3(Mathf.Sin(e.y) * Mathf.Cos(e.x), -Mathf.Sin(e.x), Mathf.Cos(e.y) * Mathf.Cos(e.x));
+	}
+
 	public void Dispose() => Directory.Delete(Data, true);
 }
