@@ -23,3 +23,5 @@ while (!host.Quit && (command = Console.ReadLine()) != null)
 	Console.WriteLine("> " + command);
 	foreach (string line in host.Run(command)) Console.WriteLine("  " + line);
 }
+// The device closes the game at the end of the input: the engine writes PlayerPrefs then.
+PlayerPrefs.Save();

@@ -46,8 +46,10 @@ namespace UnityEngine
 		public static string persistentDataPath { get; internal set; } = "data";
 		public static bool isEditor => platform.ToString().EndsWith("Editor");
 
+		/// <summary>Ends the host's run; PlayerPrefs are written on the way out, as the engine does.</summary>
 		public static void Quit()
 		{
+			PlayerPrefs.Save();
 			Engine.Say("quit");
 			Engine.quit = true;
 		}
@@ -55,7 +57,7 @@ namespace UnityEngine
 		public static void OpenURL(string url) => Engine.Say("open " + url);
 	}
 
-	/// <summary>Kept in a file under persistentDataPath: read at start, written by Save().</summary>
+	/// <summary>Kept in a file under persistentDataPath: read at start, written by Save() and at quit.</summary>
 	public class PlayerPrefs
 	{
 		internal static Dictionary<string, string> values = new Dictionary<string, string>();
