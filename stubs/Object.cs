@@ -13,7 +13,7 @@ namespace UnityEngine
 		internal bool destroyed;
 		internal readonly int id = ++Engine.lastId;
 
-		public string name { get; set; }
+		public string name { get; internal set; }
 
 		internal virtual bool Alive => !destroyed;
 

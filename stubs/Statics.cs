@@ -14,7 +14,7 @@ namespace UnityEngine
 		public static float timeScale { get; set; } = 1;
 	}
 
-	public enum KeyCode { None, Escape, Home, Menu, Space, Return }
+	public enum KeyCode { None, Escape, Home, Menu }
 
 	public class Input
 	{

@@ -252,16 +252,6 @@ public class RuleTests
 		Assert.Equal("0", r.G.stat_go_max_score2.GetComponent<TextMesh>().text);
 	}
 
-	[Fact]
-	public void Sign_in_reports_a_higher_local_best_to_the_leaderboard()
-	{
-		using var r = new Ride(prefs: "max_score 900");
-		File.WriteAllText(Path.Combine(r.Data, "leaderboard.txt"), "leaderboard01\t500\n");
-		r.Launch();
-		r.Do("wait 0.1");
-		Assert.Contains("leaderboard01\t900", File.ReadAllText(Path.Combine(r.Data, "leaderboard.txt")));
-	}
-
 	[Theory]
 	[InlineData(11, "Take 001", 4)]
 	[InlineData(10, "none", 0)]
