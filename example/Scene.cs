@@ -124,12 +124,12 @@ public static class Scene
 		mainCam.AddComponent<Camera>().orthographicSize = 9;
 		GameObject ui = Make("ui", mainCam, 0, 0, 10);
 
-		// Photo rig of _FB: its camera renders into RT, which FB_shot shows.
-		GameObject fb = Make("FB", null);
+		// Photo rig of _FB: its camera takes the shot that RT holds and FB_shot shows.
+		GameObject fb = Make("_FB", null);
 		g._FB = fb.AddComponent<_FB>();
 		g._FB.RT = new RenderTexture(256, 256);
 		GameObject fbCam = Make("FB_camera", fb);
-		fbCam.AddComponent<Camera>().targetTexture = g._FB.RT;
+		fbCam.AddComponent<Camera>();
 		Text("FB_score", fbCam, 0, 0);
 		Art("FB_logo", fbCam);
 		GameObject backdrop = Make("FB_backdrop", fb);

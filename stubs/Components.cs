@@ -63,7 +63,6 @@ namespace UnityEngine
 				far = Math.Min(far, Math.Max(t1, t2));
 				if (near > far) return false;
 			}
-			hitInfo.distance = near;
 			return true;
 		}
 
@@ -161,7 +160,6 @@ namespace UnityEngine
 	public class Camera : Behaviour
 	{
 		public float orthographicSize = 5;
-		public RenderTexture targetTexture;
 
 		public static Camera main
 		{

@@ -135,7 +135,6 @@ namespace UnityEngine
 
 	public struct RaycastHit
 	{
-		internal float distance;
 	}
 
 	public struct Mathf

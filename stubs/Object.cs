@@ -35,7 +35,7 @@ namespace UnityEngine
 
 		public static Object Instantiate(Object original, Vector3 position, Quaternion rotation)
 		{
-			GameObject src = original as GameObject ?? ((Component)original).gameObject;
+			var src = (GameObject)original;
 			var map = new Dictionary<object, object>();
 			GameObject copy = CloneTree(src, map);
 			foreach (var pair in map)
@@ -44,7 +44,7 @@ namespace UnityEngine
 			copy.transform.localPosition = position;
 			copy.transform.localRotation = rotation;
 			Engine.Awake(copy);
-			return original is GameObject ? copy : (Object)map[original];
+			return copy;
 		}
 
 		static GameObject CloneTree(GameObject src, Dictionary<object, object> map)
