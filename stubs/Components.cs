@@ -89,7 +89,8 @@ namespace UnityEngine
 		public Vector3 velocity { get; set; }
 		public Vector3 angularVelocity { get; set; }
 
-		internal void Step(float dt)
+		/// <param name="ground">the bounds of the solid colliders that have no body</param>
+		internal void Step(float dt, List<(Vector3 min, Vector3 max)> ground)
 		{
 			Vector3 from = transform.position;
 			velocity += new Vector3(0, -9.81f, 0) * dt;
@@ -97,10 +98,8 @@ namespace UnityEngine
 			float w = angularVelocity.magnitude;
 			if (w > 0)
 				transform.rotation = Quaternion.Mul(Quaternion.AngleAxis(w * dt * 180 / (float)Math.PI, angularVelocity), transform.rotation);
-			foreach (Collider c in Engine.Colliders())
+			foreach ((Vector3 min, Vector3 max) in ground)
 			{
-				if (c.isTrigger || c.GetComponent<Rigidbody>() != null) continue;
-				c.Bounds(out Vector3 min, out Vector3 max);
 				if (to.x < min.x || to.x > max.x || to.z < min.z || to.z > max.z || to.y > max.y || from.y < max.y - 0.01f) continue;
 				to.y = max.y;
 				var slide = new Vector3(velocity.x, 0, velocity.z);
