@@ -1947,6 +1947,7 @@ public class GAME : MonoBehaviour
 									// the in-memory array.
 									if(btns.btn_reset_score.GetComponent<Collider>().Raycast (ray, out hit, 100.0F) && !busy)
 									{
+										busy = true;
 										stat_max_score = 0;
 										int font_add = 150;
 										
@@ -1968,11 +1969,13 @@ public class GAME : MonoBehaviour
 										PlayerPrefs.SetInt("checkpoint_zone", checkpoint_zone);
 										PlayerPrefs.SetInt("checkpoint_type", checkpoint_type);
 										
+										game_restart();
 								
 
 										for (int i = 0; i < shop.player_on.Length; i++) {
 						        				PlayerPrefs.SetInt ("shop.player_on" + i.ToString (), 0);
 								}
+										PlayerPrefs.SetInt("shop.cur_player", 0);
 
 
 

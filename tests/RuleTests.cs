@@ -242,14 +242,24 @@ public class RuleTests
 	[Fact]
 	public void Reset_wipes_the_best_score_checkpoint_heroes_and_upgrades_and_shows_only_off_play_games()
 	{
-		using var r = new Ride(prefs: "max_score 90\ncheckpoint_zone 5\ncheckpoint_type 2\nshop.player_on1 1\nSpe_lifes 3\nSpe_megabomb 1");
+		using var r = new Ride(prefs: "max_score 90\ncheckpoint_zone 5\ncheckpoint_type 2\nshop.player_on1 1\nshop.cur_player 1\nSpe_lifes 3\nSpe_megabomb 1");
 		Assert.Contains("no active btn_reset_score", r.Do("tap btn_reset_score"));
 		r.Launch(platform: RuntimePlatform.WindowsPlayer);
-		r.Do("tap btn_reset_score");
-		foreach (string wiped in new[] { "max_score", "checkpoint_zone", "shop.player_on1", "Spe_megabomb" })
+		r.Do("tap btn_reset_score", "wait 0.1");
+		Assert.True(r.Moto.stay);
+		foreach (string wiped in new[] { "max_score", "checkpoint_zone", "shop.player_on1", "shop.cur_player", "Spe_megabomb" })
 			Assert.Equal(0, PlayerPrefs.GetInt(wiped));
 		Assert.Equal((3, 1), (PlayerPrefs.GetInt("checkpoint_type"), PlayerPrefs.GetInt("Spe_lifes")));
 		Assert.Equal("0", r.G.stat_go_max_score2.GetComponent<TextMesh>().text);
+		r.Do("tap 600 600", "wait 1");
+		Assert.False(r.Moto.stay);
+		Assert.Equal(0, r.G.stat_cur_zones);
+		Assert.False((bool)r.G.boss);
+		PlayerPrefs.Save(); // as the engine does when the app closes
+		r.Launch(platform: RuntimePlatform.WindowsPlayer);
+		var screen = r.Do("look");
+		foreach (string shown in new[] { "TAP TO PLAY | FIRST ZONE", "stat_go_max_score2: 0", "awards_badge: 5", "bike moto(Clone)" })
+			Assert.Contains(screen, l => l.Contains(shown));
 	}
 
 	[Theory]
