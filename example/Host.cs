@@ -118,6 +118,7 @@ public class Host
 	void Look(List<string> lines)
 	{
 		foreach (var t in VisibleTexts()) lines.Add("text " + t.Key.name + ": " + t.Value);
+		if (Game != null) lines.Add(string.Format("lava at z -{0:0.00} and {0:0.00}", Game.lava_border));
 		Camera cam = Camera.main;
 		foreach (GameObject go in Engine.Scene())
 		{
@@ -130,7 +131,10 @@ public class Host
 				lines.Add(Bike(go, !m.rides ? "crashed" : m.stay ? "standing" : "riding"));
 			if (go.GetComponent<biker>() != null)
 				lines.Add(Bike(go, go.GetComponent<Rigidbody>().isKinematic ? "riding" : "crashed"));
+			if (Array.IndexOf(new[] { "block", "skelet", "heart", "oil", "bomb" }, go.tag) >= 0 && Engine.ScreenPoint(go.transform.position, out _))
+				lines.Add(string.Format("{0} {1} at {2}", go.tag, go.name, go.transform.position));
 		}
+		if (Game != null && Game.bomb_arrow.active) lines.Add(string.Format("arrow heading {0:0}", Game.bomb_arrow.transform.eulerAngles.y));
 	}
 
 	static string Bike(GameObject go, string state) =>
