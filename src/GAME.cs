@@ -4989,8 +4989,7 @@ public class GAME : MonoBehaviour
 
 	/// <summary>
 	/// Once signed in, the local best takes the player's online score if that is higher. If the
-	/// local best is higher, it is re-reported. formattedValue is parsed with int.Parse, so this
-	/// depends on the leaderboard showing plain integers.
+	/// local best is higher, it is re-reported.
 	/// </summary>
 	void ProcessAuthentication(bool success) 
 	{
@@ -5008,9 +5007,9 @@ public class GAME : MonoBehaviour
 						if (score.userID == Social.localUser.id) {
 
 
-							if (stat_max_score < int.Parse(score.formattedValue)) {
+							if (stat_max_score < score.value) {
 								
-								stat_max_score = int.Parse(score.formattedValue);
+								stat_max_score = (int)score.value;
 								
 								
 								int font_add = 150;
@@ -5035,7 +5034,7 @@ public class GAME : MonoBehaviour
 
 
 
-							if(stat_max_score > int.Parse(score.formattedValue))
+							if(stat_max_score > score.value)
 							{
 								
 								

@@ -75,6 +75,7 @@ public class _FB : MonoBehaviour {
 			screenShot.Apply();
 			
 			byte[] bytes = screenShot.EncodeToPNG();
+			Destroy(screenShot);
 			string filename = "screen_X.png";
 			System.IO.File.WriteAllBytes(Application.persistentDataPath + "/"+ filename, bytes);
 			string imagePath = Application.persistentDataPath+"/"+"screen_X.png";
@@ -93,7 +94,7 @@ public class _FB : MonoBehaviour {
 				//put image extra
 				intentObject.Call<AndroidJavaObject>("putExtra", intentClass.GetStatic<string>("EXTRA_STREAM"), uriObject);
 			
-				intentObject.Call<AndroidJavaObject>("setType", "image/jpeg");
+				intentObject.Call<AndroidJavaObject>("setType", "image/png");
 			
 				//get current activity
 				AndroidJavaClass unity = new AndroidJavaClass("com.unity3d.player.UnityPlayer");

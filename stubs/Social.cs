@@ -18,6 +18,7 @@ namespace UnityEngine.SocialPlatforms
 	{
 		string userID { get; }
 		string formattedValue { get; }
+		long value { get; }
 		DateTime date { get; }
 	}
 
@@ -58,6 +59,7 @@ namespace UnityEngine
 		{
 			public string userID { get; set; }
 			public string formattedValue { get; set; }
+			public long value { get; set; }
 			public DateTime date { get; set; }
 			public override string ToString() => userID + " " + formattedValue;
 		}
@@ -93,7 +95,7 @@ namespace UnityEngine
 
 		static IScore[] Scores(string board) =>
 			Boards().TryGetValue(board ?? "", out long best)
-				? new IScore[] { new Score { userID = localUser.id, formattedValue = best.ToString(), date = DateTime.Now } }
+				? new IScore[] { new Score { userID = localUser.id, formattedValue = best.ToString(), value = best, date = DateTime.Now } }
 				: new IScore[0];
 
 		public static void ReportScore(long score, string board, Action<bool> callback)

@@ -49,7 +49,7 @@ public class MenuTests
 		o = r.Do("tap FB_share");
 		string png = Path.Combine(r.Data, "screen_X.png");
 		Assert.Equal(new byte[] { 137, 80, 78, 71 }, File.ReadAllBytes(png).Take(4));
-		Assert.Contains("intent android.intent.action.SEND type=image/jpeg stream=file://" + png, o);
+		Assert.Contains("intent android.intent.action.SEND type=image/png stream=file://" + png, o);
 		Assert.Contains("log SHOT!", r.Do("rtap", "wait 0.1"));
 	}
 
