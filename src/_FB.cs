@@ -183,8 +183,8 @@ public class _FB : MonoBehaviour {
 				if (!front_shot) {
 					transform.position = (_GM.player.transform.position+_GM.boss.transform.position)*0.5f;
 					
-					// Yaw in degrees from boss to player; 57.29578 converts radians.
-					float Am = Mathf.Atan2(_GM.player.transform.position.x-_GM.boss.transform.position.x, _GM.player.transform.position.z-_GM.boss.transform.position.z)*57.29578f;
+					// Yaw in degrees from boss to player.
+					float Am = Mathf.Atan2(_GM.player.transform.position.x-_GM.boss.transform.position.x, _GM.player.transform.position.z-_GM.boss.transform.position.z)*Mathf.Rad2Deg;
 					
 					float rnd_angle = Random.Range(5f,20f);
 					if (Random.Range(0,2) == 0) {
@@ -198,7 +198,7 @@ public class _FB : MonoBehaviour {
 				
 					transform.position = (_GM.player.transform.position+_GM.boss.transform.position)*0.5f;
 					
-					float Am = Mathf.Atan2(_GM.player.transform.position.x-_GM.boss.transform.position.x, _GM.player.transform.position.z-_GM.boss.transform.position.z)*57.29578f;
+					float Am = Mathf.Atan2(_GM.player.transform.position.x-_GM.boss.transform.position.x, _GM.player.transform.position.z-_GM.boss.transform.position.z)*Mathf.Rad2Deg;
 					
 					float rnd_angle = Random.Range(5f,20f);
 					if (Random.Range(0,2) == 0) {

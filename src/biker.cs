@@ -99,7 +99,7 @@ public class biker : MonoBehaviour {
 			zang += ((((move_angle-move_to_angle)*0.5f)-zang)*line_cof(9));
 			transform.eulerAngles = new Vector3(transform.eulerAngles.x,transform.eulerAngles.y,zang);
 			
-			Vector3 vect = new Vector3(Mathf.Sin(move_angle*0.017453292f),0,Mathf.Cos(move_angle*0.017453292f))*Time.deltaTime*speed;
+			Vector3 vect = new Vector3(Mathf.Sin(move_angle*Mathf.Deg2Rad),0,Mathf.Cos(move_angle*Mathf.Deg2Rad))*Time.deltaTime*speed;
 			transform.position += vect;
 			
 			GameObject[] holes = GameObject.FindGameObjectsWithTag("block");
@@ -112,7 +112,7 @@ public class biker : MonoBehaviour {
 				
 					float new_ang = Random.Range(-45f,135f);
 					float new_pos = Random.Range(10f,30f);
-					hole.transform.position = transform.position + (new Vector3(Mathf.Sin(new_ang*0.017453292f),0,Mathf.Cos(new_ang*0.017453292f)))*new_pos;
+					hole.transform.position = transform.position + (new Vector3(Mathf.Sin(new_ang*Mathf.Deg2Rad),0,Mathf.Cos(new_ang*Mathf.Deg2Rad)))*new_pos;
 
 					hole.transform.position = new Vector3(hole.transform.position.x, Random.Range(-0.5f, 0.5f), hole.transform.position.z);
 					

@@ -90,9 +90,9 @@ public class bomb : MonoBehaviour {
 			// a heading angle.
 			if (hit_npc == _GM.boss) {
 				transform.position += (new Vector3(
-						Mathf.Sin((pos_z+90)*0.017453292f),
+						Mathf.Sin((pos_z+90)*Mathf.Deg2Rad),
 						0,
-						Mathf.Cos((pos_z+90)*0.017453292f)
+						Mathf.Cos((pos_z+90)*Mathf.Deg2Rad)
 					))*Time.deltaTime*18;
 			}
 			

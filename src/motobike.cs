@@ -269,11 +269,11 @@ public class motobike : MonoBehaviour
             float Wf = 0;
             if((_GM.turn_timer > 0.5f && _GM.turn_timer < 3) && gameObject != _GM.boss || bomb)
             {
-                Wf = (move_angle - 90)*0.65f+Mathf.Sin(Time.time*500*0.017453292f)*12;
+                Wf = (move_angle - 90)*0.65f+Mathf.Sin(Time.time*500*Mathf.Deg2Rad)*12;
             }
             // Yaw eases toward the target, plus a sine swing of up to 45 degrees from the oil
             // twist and the wobble offset Wf.
-            transform.eulerAngles += ((new Vector3(0,(move_to_angle+Mathf.Sin(oil_twist*1*0.017453292f)*45+Wf),0))-transform.eulerAngles)*line_cof(9);
+            transform.eulerAngles += ((new Vector3(0,(move_to_angle+Mathf.Sin(oil_twist*1*Mathf.Deg2Rad)*45+Wf),0))-transform.eulerAngles)*line_cof(9);
 
             if((_GM.turn_timer > 0.5f && _GM.turn_timer < 3) && gameObject != _GM.boss || bomb)
             {
@@ -284,7 +284,7 @@ public class motobike : MonoBehaviour
             }
             transform.eulerAngles = new Vector3(transform.eulerAngles.x,transform.eulerAngles.y,zang);
 
-            move_vector = new Vector3(Mathf.Sin(move_angle*0.017453292f),0,Mathf.Cos(move_angle*0.017453292f))*Time.deltaTime*speed;
+            move_vector = new Vector3(Mathf.Sin(move_angle*Mathf.Deg2Rad),0,Mathf.Cos(move_angle*Mathf.Deg2Rad))*Time.deltaTime*speed;
             // This overrides the line above. Forward x is a constant 0.9, and z drifts by 0.02 per
             // degree away from 90: at 135 degrees z moves -0.9 per unit of speed.
             move_vector = new Vector3(0.9f,0,-(move_angle-90)*0.02f)*Time.deltaTime*speed;
@@ -296,7 +296,7 @@ public class motobike : MonoBehaviour
                 if(transform.position.z < 0.5f && transform.position.z > -0.5f)
                 {
                     transform.position += new Vector3(move_vector.x,0,0);
-                    transform.position += ((new Vector3(transform.position.x,transform.position.y,Mathf.Sin(Time.time*300*0.017453292f)*0.5f)) - transform.position) * line_cof(2);
+                    transform.position += ((new Vector3(transform.position.x,transform.position.y,Mathf.Sin(Time.time*300*Mathf.Deg2Rad)*0.5f)) - transform.position) * line_cof(2);
                 }else
                 {
                     if(transform.position.z > 0.2f)
@@ -384,10 +384,10 @@ public class motobike : MonoBehaviour
                 rider.GetComponent<Rigidbody>().isKinematic = false;
                 // The rider is thrown along the heading at 7 units per second, plus 3 upward, plus
                 // the force from the obstacle.
-                rider.GetComponent<Rigidbody>().velocity = new Vector3(Mathf.Sin(move_angle*0.017453292f),0,Mathf.Cos(move_angle*0.017453292f))*7 + new Vector3(0,3,0) + add_force;
+                rider.GetComponent<Rigidbody>().velocity = new Vector3(Mathf.Sin(move_angle*Mathf.Deg2Rad),0,Mathf.Cos(move_angle*Mathf.Deg2Rad))*7 + new Vector3(0,3,0) + add_force;
                 rider.GetComponent<Rigidbody>().angularVelocity = new Vector3(Random.Range(-1f,1f),Random.Range(-1f,1f),Random.Range(-1f,1f)) * 5;
                 GetComponent<Rigidbody>().isKinematic = false;
-                GetComponent<Rigidbody>().velocity = new Vector3(Mathf.Sin(move_angle*0.017453292f),0,Mathf.Cos(move_angle*0.017453292f))*7.5f;
+                GetComponent<Rigidbody>().velocity = new Vector3(Mathf.Sin(move_angle*Mathf.Deg2Rad),0,Mathf.Cos(move_angle*Mathf.Deg2Rad))*7.5f;
 
                 oil.GetComponent<ParticleSystem>().emissionRate = 0;
                 dirt1.GetComponent<ParticleSystem>().emissionRate = 0;

@@ -31,7 +31,7 @@ public class rider_ridja : MonoBehaviour
 
             // Over the 0.5 s jump, the sine of jump_timer*360 gives a hop peaking 2.5 above the
             // rest height of 0.523, while z blends from the crash spot back to the path.
-            float y = Mathf.Sin(jump_timer*360*0.017453292f)*2.5f+0.523f;
+            float y = Mathf.Sin(jump_timer*360*Mathf.Deg2Rad)*2.5f+0.523f;
             transform.position = new Vector3(transform.position.x,y,Mathf.Lerp(Z,Zf,jump_timer*2));
             transform.eulerAngles = new Vector3(-90+jump_timer*360*2,Ya,0);	
         }

@@ -140,6 +140,7 @@ namespace UnityEngine
 	public struct Mathf
 	{
 		public const float Deg2Rad = (float)(Math.PI / 180);
+		public const float Rad2Deg = (float)(180 / Math.PI);
 
 		public static float Sin(float f) => (float)Math.Sin(f);
 		public static float Cos(float f) => (float)Math.Cos(f);
