@@ -1003,7 +1003,7 @@ public class GAME : MonoBehaviour
 		if(boss)
 		{
 			
-			motobike _eb = boss.GetComponent<motobike>() as motobike;
+			motobike _eb = boss.GetComponent<motobike>();
 			
 			
 			
@@ -1021,8 +1021,8 @@ public class GAME : MonoBehaviour
 				
 				
 				
-				GameObject Flag = boss.transform.Find("flag").gameObject as GameObject;
-				GameObject flag = boss.transform.Find("flag/flag_mesh").gameObject as GameObject;
+				GameObject Flag = boss.transform.Find("flag").gameObject;
+				GameObject flag = boss.transform.Find("flag/flag_mesh").gameObject;
 				
 				if(flag)
 				{
@@ -1380,7 +1380,7 @@ public class GAME : MonoBehaviour
 			
 			foreach(GameObject _heart in _hearts)
 			{
-				if((bool)_heart.transform.parent)
+				if(_heart.transform.parent)
 				{
 					Vector2 root_pos = new Vector2(_heart.transform.position.x - player.transform.position.x,_heart.transform.position.z - player.transform.position.z);
 					
@@ -2474,7 +2474,7 @@ public class GAME : MonoBehaviour
         shop.special.active = false;
         shop.get_new_upgrade.active = false;
         
-        if ((bool)shop.player_model) {
+        if (shop.player_model) {
             Destroy(shop.player_model);
         }
     }
@@ -2571,7 +2571,7 @@ public class GAME : MonoBehaviour
     {
         player.active = false;
         
-        if ((bool)shop.player_model) {
+        if (shop.player_model) {
             Destroy(shop.player_model);
         }
         
@@ -3127,7 +3127,7 @@ public class GAME : MonoBehaviour
                     _skelet.transform.eulerAngles = new Vector3(0, cam.transform.eulerAngles.y, 0);
                     
                     
-                    GameObject flag = _skelet.transform.Find("flag_mesh").gameObject as GameObject;
+                    GameObject flag = _skelet.transform.Find("flag_mesh").gameObject;
                     
                     if (flag) {
                         float offx = flag.GetComponent<Renderer>().material.GetTextureOffset("_MainTex").x;
@@ -3162,7 +3162,7 @@ public class GAME : MonoBehaviour
                     if (_skelet.transform.position.y > -0.1f) {
                         
                         
-                        GameObject flag = _skelet.transform.Find("flag_mesh").gameObject as GameObject;
+                        GameObject flag = _skelet.transform.Find("flag_mesh").gameObject;
                         
                         if (flag) {
                             float offx = flag.GetComponent<Renderer>().material.GetTextureOffset("_MainTex").x;
@@ -4071,12 +4071,12 @@ public class GAME : MonoBehaviour
     void control_player()
     {
         
-        if ((bool)player && !busy) {
+        if (player && !busy) {
             
             
             _moto.god = god_on;
             
-            if((bool)_moto.hearts_trail)
+            if(_moto.hearts_trail)
             {
                 _moto.god = true;
             }
@@ -4095,7 +4095,7 @@ public class GAME : MonoBehaviour
             }
             
             
-            if ((bool)_moto.bomb) {
+            if (_moto.bomb) {
                 
                 // A carried bomb goes off on the player after 4 seconds. It can be thrown only
                 // after 1 second, which is also when bomb_arrow appears.
@@ -4141,7 +4141,7 @@ public class GAME : MonoBehaviour
             
             if (Input.GetMouseButtonDown(0)) {
                 if (_moto.rides) {
-                    if (!(bool)_moto.bomb) {
+                    if (!_moto.bomb) {
                         _moto.move_to_angle += 90;
                         
                         
@@ -4322,7 +4322,7 @@ public class GAME : MonoBehaviour
         
         
         
-        if ((bool)boss) {
+        if (boss) {
             motobike _bike = boss.GetComponent<motobike>();
             
             Destroy(_bike.rider);
@@ -4495,7 +4495,7 @@ public class GAME : MonoBehaviour
 
 	
 
-		if ((bool)boss) {
+		if (boss) {
 			motobike _bike = boss.GetComponent<motobike>();
 			
 			Destroy(_bike.rider);
@@ -4819,7 +4819,7 @@ public class GAME : MonoBehaviour
 		
 		
 		
-		if ((bool)_moto.bomb) {
+		if (_moto.bomb) {
 			if (player_take_bomb >= 1) {
 				this.bomb_arrow.active = true;
 				this.bomb_arrow.transform.position = new Vector3(player.transform.position.x, 0.02f, 0);
