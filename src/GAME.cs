@@ -1843,9 +1843,7 @@ public class GAME : MonoBehaviour
 			}
 			
 				
-				Vector3 fon_pos = fon.transform.localPosition;
-						
-				if (fon_pos.y < 0 || _moto.rides) {
+				if (fon.transform.localPosition.y < 0 || _moto.rides) {
 				         
 					
 					
@@ -1861,28 +1859,20 @@ public class GAME : MonoBehaviour
 						// menu3 slides toward it at 100 units per second and snaps when it passes.
 						btns.btn_rateme.GetComponent<Animator> ().Play ("none");
 
-			    		Vector3 menu1_pos = menu1.transform.localPosition;
-						
-						if (menu1_pos.y < 55) {
+						if (menu1.transform.localPosition.y < 55) {
 								menu1.transform.localPosition += new Vector3 (0, 1, 0) * Time.deltaTime * 80;		
 						}
 						
-						Vector3 menu2_pos = menu2.transform.localPosition;
-						
-						if (menu2_pos.y > -60) {
+						if (menu2.transform.localPosition.y > -60) {
 								menu2.transform.localPosition -= new Vector3 (0, 1, 0) * Time.deltaTime * 80;		
 				}
 						
 						
-						Vector3 menu1_pos2 = menu1.transform.localPosition;
-						
-				if (menu1_pos2.y > 55) {
+				if (menu1.transform.localPosition.y > 55) {
 						menu1.transform.localPosition = new Vector3 (0, 55, 2);		
 				}
 						
-						Vector3 menu2_pos2 = menu2.transform.localPosition;
-						
-						if (menu2_pos2.y < -60) {
+						if (menu2.transform.localPosition.y < -60) {
 								menu2.transform.localPosition = new Vector3 (0, -60, 2);		
 						}
 						
@@ -1904,30 +1894,19 @@ public class GAME : MonoBehaviour
 								control_shop ();
 								
 								
-								float menu3_offs1 = menu3_offs;
-								Vector3 menu3_posT = menu3.transform.localPosition;
-								
-								if (menu3_offs1 < menu3_posT.x) {
+								if (menu3_offs < menu3.transform.localPosition.x) {
 										menu3.transform.localPosition -= new Vector3 (1, 0, 0) * Time.deltaTime * 100;		
 										
 										
-										float menu3_offs2 = menu3_offs;
-										Vector3 menu3_posT2 = menu3.transform.localPosition;
-										if (menu3_offs2 > menu3_posT2.x) {
+										if (menu3_offs > menu3.transform.localPosition.x) {
 												menu3.transform.localPosition = new Vector3 (menu3_offs, 0, 2);		
 										}
 								}
 								
-								float menu3_offs3 = menu3_offs;
-								Vector3 menu3_posT3 = menu3.transform.localPosition;
-								
-								if (menu3_offs3 > menu3_posT3.x) {
+								if (menu3_offs > menu3.transform.localPosition.x) {
 										menu3.transform.localPosition += new Vector3 (1, 0, 0) * Time.deltaTime * 100;		
 										
-										float menu3_offs4 = menu3_offs;
-										Vector3 menu3_posT4 = menu3.transform.localPosition;
-										
-										if (menu3_offs4 < menu3_posT4.x) {
+										if (menu3_offs < menu3.transform.localPosition.x) {
 												menu3.transform.localPosition = new Vector3 (menu3_offs, 0, 2);		
 												
 										}
@@ -3838,7 +3817,7 @@ public class GAME : MonoBehaviour
             
             
             
-            for (int i = _zone_decor_count, _rnd_i = 0; _rnd_i < i; _rnd_i++) {
+            for (int i = 0; i < _zone_decor_count; i++) {
                 
                 
                 
@@ -4212,9 +4191,7 @@ public class GAME : MonoBehaviour
                             
                             
                             
-                            Vector3 fon_pos = fon.transform.localPosition;
-                            
-                            if (fon_pos.y > 0 && !busy) {
+                            if (fon.transform.localPosition.y > 0 && !busy) {
                                 fon.transform.localPosition = new Vector3(0, -20, 1.5f);
                                 
                                 s_play(snd.s_menubtn);

@@ -78,7 +78,7 @@ public class _FB : MonoBehaviour {
 			Destroy(screenShot);
 			string filename = "screen_X.png";
 			System.IO.File.WriteAllBytes(Application.persistentDataPath + "/"+ filename, bytes);
-			string imagePath = Application.persistentDataPath+"/"+"screen_X.png";
+			string imagePath = Application.persistentDataPath+"/"+filename;
 
 			if (!Application.isEditor)
 			{
