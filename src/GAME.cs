@@ -2633,7 +2633,7 @@ public class GAME : MonoBehaviour
             
             shop_bomb bombs = shop.special.transform.GetChild(2).GetComponent<shop_bomb>();
             
-            bool tbool = Spe.megabomb;
+            bool Spemegabomb = Spe.megabomb;
             int Spelifes = Spe.lifes;
             
             
@@ -2674,7 +2674,7 @@ public class GAME : MonoBehaviour
                 shop.spec_buttons[_btnnumber].transform.GetChild(0).GetComponent<TextMesh>().text = "Mega Bomb";
                 
                 if (shop.cur_spe == _btnnumber) {
-                    tbool = true;
+                    Spemegabomb = true;
                 }
                 
             }
@@ -2780,11 +2780,11 @@ public class GAME : MonoBehaviour
                                 break;
                             case ShowResult.Finished:
                                 
-                                // tbool and Spelifes were captured when the button was tapped, so
-                                // the upgrade chosen then is granted when the ad finishes, even if
-                                // the selection changed meanwhile. Only a true megabomb is written
-                                // to PlayerPrefs.
-                                Spe.megabomb = tbool;
+                                // Spemegabomb and Spelifes were captured when the button was
+                                // tapped, so the upgrade chosen then is granted when the ad
+                                // finishes, even if the selection changed meanwhile. Only a true
+                                // megabomb is written to PlayerPrefs.
+                                Spe.megabomb = Spemegabomb;
                                 Spe.lifes = Spelifes;
                                 shop.cur_spe = -1;
                                 PlayerPrefs.SetInt("Spe_lifes", Spe.lifes);
@@ -2816,7 +2816,7 @@ public class GAME : MonoBehaviour
                 
                 
                 
-                bombs.extra = tbool;
+                bombs.extra = Spemegabomb;
                 shop.special.transform.GetChild(0).GetComponent<TextMesh>().text = Spelifes.ToString();
                 }
             
