@@ -2,8 +2,8 @@ using System.Collections.Generic;
 using UnityEngine;
 
 /// <summary>
-/// Builds the scenes in code, as the engine would load them: GAME with its objects and prefabs
-/// (shared/SCENE.md), or the small ride of biker.cs. Clips are silent and art is blank.
+/// Builds the scenes in code, as the engine would load them: GAME with its objects and prefabs,
+/// or the small ride of biker.cs. Clips are silent and art is blank.
 /// </summary>
 public static class Scene
 {

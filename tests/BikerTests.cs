@@ -1,7 +1,7 @@
 using UnityEngine;
 using Xunit;
 
-/// <summary>Job 17: the small ride of biker.cs.</summary>
+/// <summary>The small ride of biker.cs.</summary>
 public class BikerTests
 {
 	[Fact]

@@ -1,7 +1,7 @@
 using UnityEngine;
 using Xunit;
 
-/// <summary>Job 5: oil, ice, meteor, rolling stone and the obstacles on a plane.</summary>
+/// <summary>Oil, ice, meteor, rolling stone and the obstacles on a plane.</summary>
 public class HazardTests
 {
 	[Fact]

@@ -4,7 +4,7 @@ using UnityEngine;
 using UnityEngine.Advertisements;
 using Xunit;
 
-/// <summary>Jobs 8 to 11, 13 and 14: game over, the photo, pause, the main menu, the revive offer, quitting.</summary>
+/// <summary>Game over, the photo, pause, the main menu, the revive offer, quitting.</summary>
 public class MenuTests
 {
 	[Fact]

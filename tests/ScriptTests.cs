@@ -2,7 +2,7 @@ using System.Linq;
 using UnityEngine;
 using Xunit;
 
-/// <summary>Job 16: the small scripts on scene objects.</summary>
+/// <summary>The small scripts on scene objects.</summary>
 public class ScriptTests
 {
 	static GameObject Spawn(GameObject prefab, Vector3 at) => Object.Instantiate(prefab, at, Quaternion.Euler(0, 0, 0)) as GameObject;

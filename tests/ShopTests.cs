@@ -3,7 +3,7 @@ using UnityEngine;
 using UnityEngine.Advertisements;
 using Xunit;
 
-/// <summary>Job 12: the shop of heroes and upgrades.</summary>
+/// <summary>The shop of heroes and upgrades.</summary>
 public class ShopTests
 {
 	[Fact]

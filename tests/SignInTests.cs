@@ -2,7 +2,7 @@ using System.IO;
 using UnityEngine;
 using Xunit;
 
-/// <summary>Job 15: sign-in at launch on a Play Games platform.</summary>
+/// <summary>Sign-in at launch on a Play Games platform.</summary>
 public class SignInTests
 {
 	[Theory]
